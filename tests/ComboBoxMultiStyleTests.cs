@@ -96,5 +96,61 @@ namespace NorriRa.Tests
             Assert.Equal(Color.FromArgb(38, 38, 38).ToArgb(), DrawnAt(combo, 0, DrawItemState.None).ToArgb());
             Assert.Equal(Color.Red.ToArgb(), DrawnAt(combo, 0, DrawItemState.None, (s, e) => e.Graphics.FillRectangle(Brushes.Red, e.Bounds)).ToArgb());
         }
+
+        static int WhitePixels(Bitmap shot, int fromX, int toX)
+        {
+            int count = 0;
+            for (int x = fromX; x < toX; x++)
+                for (int y = 0; y < shot.Height; y++)
+                    if (shot.GetPixel(x, y).ToArgb() == Color.White.ToArgb())
+                        count++;
+            return count;
+        }
+
+        static void Pump()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        static Bitmap Screenshot(Control control)
+        {
+            var shot = new Bitmap(control.Width, control.Height);
+            using (var g = Graphics.FromImage(shot))
+                g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
+            return shot;
+        }
+
+        [Fact]
+        public void DarkBoxIsPaintedOverTheNativeOne()
+        {
+            var selected = Create(true);
+            selected.DropDownStyle = ComboBoxStyle.DropDownList;
+            selected.SelectedIndex = 1;
+            var empty = Create(true);
+            empty.DropDownStyle = ComboBoxStyle.DropDownList;
+            empty.Top = 40;
+            using (var form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(20, 20) })
+            {
+                form.Controls.AddRange(new Control[] { selected, empty });
+                form.Show();
+                Pump();
+                using (Bitmap shot = Screenshot(selected), none = Screenshot(empty))
+                {
+                    Assert.Equal(Color.FromArgb(102, 102, 102).ToArgb(), shot.GetPixel(0, 0).ToArgb());
+                    Assert.NotEqual(0, WhitePixels(shot, shot.Width - 24, shot.Width));
+                    Assert.NotEqual(0, WhitePixels(shot, 0, shot.Width - 24));
+                    Assert.NotEqual(0, WhitePixels(none, none.Width - 24, none.Width));
+                    Assert.Equal(0, WhitePixels(none, 0, none.Width - 24));
+                }
+                selected.Enabled = false;
+                Pump();
+                using (Bitmap shot = Screenshot(selected))
+                    Assert.Equal(0, WhitePixels(shot, 0, shot.Width));
+            }
+        }
     }
 }

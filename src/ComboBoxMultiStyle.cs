@@ -79,52 +79,71 @@ namespace NorriRa
                         return;
                     }
 
-                    Graphics g = Graphics.FromHdc(HDC);
-                    Rectangle button = new Rectangle(0, 0, this.Width, this.Height);
-                    Color BackColor = BackgroundDarkStyle;
-                    Color ForeColor = ForegroundDarkStyle;
-                    Color BorderColor = BorderColorDarkStyle;
-                    if (!this.Enabled)
+                    try
                     {
-                        BackColor = BackgroundDisabledDarkStyle;
-                        ForeColor = ForegroundDisabledDarkStyle;
-                        BorderColor = BorderColorDisabledDarkStyle;
-                    }
-                    g.FillRectangle(new SolidBrush(BackColor), button);
-                    ControlPaint.DrawBorder(g, button, BorderColor, ButtonBorderStyle.Solid);//绘制边框
-
-                    // Worked example: Width 120, Height 24 gives points (100,9), (106,15),
-                    // (112,9), a chevron 12 wide and 6 tall.
-                    Point point = new Point(this.Width - 20, this.Height / 2 - 3); //> 形状
-                    Point point1 = point + new Size(6, 6);
-                    Point point2 = point + new Size(12, 0);
-                    g.DrawLine(new Pen(ForeColor, 2), point, point1);
-                    g.DrawLine(new Pen(ForeColor, 2), point1, point2);
-
-                    // A DropDownList has no edit box, so the selected item's text is drawn here.
-                    // Nothing is drawn while SelectedIndex is -1.
-                    if (this.DropDownStyle == ComboBoxStyle.DropDownList)
-                    {
-                        //当下拉样式为DropDownList才绘制文本
-                        if (this.SelectedIndex > -1)
+                        using (Graphics g = Graphics.FromHdc(HDC))
                         {
-                            //绘制文本
-                            string text = this.GetItemText(this.SelectedItem);
-                            Size textSize = Size.Ceiling(g.MeasureString(text, this.Font));
-                            // Centring uses integer division: Height 24 and text height 15 give y
-                            // = 4.
-                            g.DrawString(text, this.Font, new SolidBrush(ForeColor), 5, (this.Height - textSize.Height) / 2);
+                            Rectangle button = new Rectangle(0, 0, this.Width, this.Height);
+                            Color BackColor = BackgroundDarkStyle;
+                            Color ForeColor = ForegroundDarkStyle;
+                            Color BorderColor = BorderColorDarkStyle;
+                            if (!this.Enabled)
+                            {
+                                BackColor = BackgroundDisabledDarkStyle;
+                                ForeColor = ForegroundDisabledDarkStyle;
+                                BorderColor = BorderColorDisabledDarkStyle;
+                            }
+                            using (SolidBrush brush = new SolidBrush(BackColor))
+                            {
+                                g.FillRectangle(brush, button);
+                            }
+                            ControlPaint.DrawBorder(g, button, BorderColor, ButtonBorderStyle.Solid);//绘制边框
+
+                            // Worked example: Width 120, Height 24 gives points (100,9), (106,15),
+                            // (112,9), a chevron 12 wide and 6 tall.
+                            Point point = new Point(this.Width - 20, this.Height / 2 - 3); //> 形状
+                            Point point1 = point + new Size(6, 6);
+                            Point point2 = point + new Size(12, 0);
+                            using (Pen pen = new Pen(ForeColor, 2))
+                            {
+                                g.DrawLine(pen, point, point1);
+                                g.DrawLine(pen, point1, point2);
+                            }
+
+                            // A DropDownList has no edit box, so the selected item's text is drawn here.
+                            // Nothing is drawn while SelectedIndex is -1.
+                            if (this.DropDownStyle == ComboBoxStyle.DropDownList)
+                            {
+                                //当下拉样式为DropDownList才绘制文本
+                                if (this.SelectedIndex > -1)
+                                {
+                                    //绘制文本
+                                    string text = this.GetItemText(this.SelectedItem);
+                                    Size textSize = Size.Ceiling(g.MeasureString(text, this.Font));
+                                    // Centring uses integer division: Height 24 and text height 15 give y
+                                    // = 4.
+                                    using (SolidBrush brush = new SolidBrush(ForeColor))
+                                    {
+                                        g.DrawString(text, this.Font, brush, 5, (this.Height - textSize.Height) / 2);
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                //绘制文本
+                                string text = this.Text;
+                                Size textSize = Size.Ceiling(g.MeasureString(text, this.Font));
+                                using (SolidBrush brush = new SolidBrush(ForeColor))
+                                {
+                                    g.DrawString(text, this.Font, brush, 5, (this.Height - textSize.Height) / 2);
+                                }
+                            }
                         }
                     }
-                    else
+                    finally
                     {
-                        //绘制文本
-                        string text = this.Text;
-                        Size textSize = Size.Ceiling(g.MeasureString(text, this.Font));
-                        g.DrawString(text, this.Font, new SolidBrush(ForeColor), 5, (this.Height - textSize.Height) / 2);
+                        ReleaseDC(m.HWnd, HDC);
                     }
-
-                    ReleaseDC(m.HWnd, HDC);
                 }
             }
         }
@@ -150,8 +169,12 @@ namespace NorriRa
                     {
                         BackColor = ItemSelectedColorDarkStyle;
                     }
-                    e.Graphics.FillRectangle(new SolidBrush(BackColor), e.Bounds); //绘制背景色
-                    e.Graphics.DrawString(this.GetItemText(this.Items[e.Index]), this.Font, new SolidBrush(ForeColor), e.Bounds); //绘制文本颜色
+                    using (SolidBrush backBrush = new SolidBrush(BackColor))
+                    using (SolidBrush foreBrush = new SolidBrush(ForeColor))
+                    {
+                        e.Graphics.FillRectangle(backBrush, e.Bounds); //绘制背景色
+                        e.Graphics.DrawString(this.GetItemText(this.Items[e.Index]), this.Font, foreBrush, e.Bounds); //绘制文本颜色
+                    }
                 }
             }
             // Called after the custom drawing, so DrawItem handlers can draw on top of it.

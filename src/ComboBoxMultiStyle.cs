@@ -13,10 +13,10 @@ namespace NorriRa
         /// </summary>
         private bool _allowWheel = false;
 
-        [DllImportAttribute("user32.dll ", EntryPoint = "GetWindowDC")]
+        [DllImport("user32.dll ")]
         private static extern IntPtr GetWindowDC(IntPtr hWnd);
 
-        [DllImportAttribute("user32.dll ", EntryPoint = "ReleaseDC")]
+        [DllImport("user32.dll ")]
         private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
 
         [System.ComponentModel.Category("自定义属性")]

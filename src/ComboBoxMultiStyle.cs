@@ -83,7 +83,7 @@ namespace NorriRa
                     {
                         using (Graphics g = Graphics.FromHdc(HDC))
                         {
-                            Rectangle button = new Rectangle(0, 0, this.Width, this.Height);
+                            Rectangle bounds = new Rectangle(0, 0, this.Width, this.Height);
                             Color BackColor = BackgroundDarkStyle;
                             Color ForeColor = ForegroundDarkStyle;
                             Color BorderColor = BorderColorDarkStyle;
@@ -95,9 +95,9 @@ namespace NorriRa
                             }
                             using (SolidBrush brush = new SolidBrush(BackColor))
                             {
-                                g.FillRectangle(brush, button);
+                                g.FillRectangle(brush, bounds);
                             }
-                            ControlPaint.DrawBorder(g, button, BorderColor, ButtonBorderStyle.Solid);//绘制边框
+                            ControlPaint.DrawBorder(g, bounds, BorderColor, ButtonBorderStyle.Solid);//绘制边框
 
                             // Worked example: Width 120, Height 24 gives points (100,9), (106,15),
                             // (112,9), a chevron 12 wide and 6 tall.
